@@ -25,6 +25,9 @@ namespace F2SHARP
         Hashtable hashOfloops;
         Hashtable hashOflabels;
 
+        //IMPLICIT规定的首字母类型
+        Hashtable hashOfimplicit;
+
         //所有错误信息
         public StringBuilder Err;
 
@@ -47,6 +50,7 @@ namespace F2SHARP
 
             hashOfloops = new Hashtable();   //初始化DO循环
             hashOflabels = new Hashtable(); ;   //初始化标号
+            hashOfimplicit = new Hashtable();   //初始化IMPLICIT首字母
 
             // The buffer is fixed at 10000 lines. LINES_SPLIT uses its own buffer of 2000, which
             // is the smaller limit after expansion.
@@ -78,6 +82,7 @@ namespace F2SHARP
             sbKey.Append("DOUBLE_PRECISION,");
             sbKey.Append("ELSE,");
             sbKey.Append("ELSEIF,");
+            sbKey.Append("ENDIF,");
             sbKey.Append("END,");
             sbKey.Append("ENDFILE,");
             sbKey.Append("ENTRY,");
@@ -163,7 +168,7 @@ namespace F2SHARP
             sbFunction.Append("AMAX1,Math.Max;");         //max
             sbFunction.Append("DMAX1,Math.Max;");         //max
             sbFunction.Append("AMAX0,Math.Max;");         //max
-            sbFunction.Append("MAX1,Math.Min;");          //max
+            sbFunction.Append("MAX1,Math.Max;");          //max
             sbFunction.Append("MIN,Math.Min;");           //min
             sbFunction.Append("MIN0,Math.Min;");          //min
             sbFunction.Append("AMIN1,Math.Min;");         //min
@@ -263,6 +268,16 @@ namespace F2SHARP
         }
 
         /// <summary>
+        /// 按IMPLICIT规定的首字母为变量赋类型
+        /// </summary>
+        /// <param name="vi"></param>
+        private void ImplicitType(VarsInfo vi)
+        {
+            if (hashOfimplicit[vi.Name.Substring(0, 1)] != null)
+                vi.Type = (string)hashOfimplicit[vi.Name.Substring(0, 1)];
+        }
+
+        /// <summary>
         /// 初始化变量表
         /// </summary>
         private void InitVars()
@@ -289,6 +304,7 @@ namespace F2SHARP
                 varExist = false;
                 vi = new VarsInfo();
                 vi.Name = name;
+                ImplicitType(vi);
             }
 
             //是什么类型？
@@ -499,10 +515,12 @@ namespace F2SHARP
         private void LINE_IMPLICIT(string inputString)
         {
             // Expects "IMPLICIT <TYPE> (<letters>)" with exactly one space before the parenthesis,
-            // so that tmps[1] holds the letter list. Only the first letter of each entry is used,
-            // so the range "A-H" affects names starting with A only.
+            // as the collecting pass in Execute holds it, so that tmps[1] holds the letter list.
+            // A range such as "A-H" or "A:H" covers every letter from A to H. IMPLICIT NONE has
+            // no list and sets nothing.
             string tmp = inputString.Replace("IMPLICIT ", "");
             string[] tmps = tmp.Split(' ');
+            if (tmps.Length < 2) return;
 
             //裁剪输入串
             tmp = tmps[1].Replace("(", "").Replace(")", "");
@@ -511,26 +529,27 @@ namespace F2SHARP
             {
                 if (s.Trim() != "")
                 {
-                    // Typing is applied to variables already collected and is not remembered, so
-                    // names found later keep their default type.
-                    foreach (DictionaryEntry de in hashOfvars)
+                    // Each letter is remembered in hashOfimplicit, so that names found later take
+                    // the type too (ImplicitType); the variables already collected are typed below.
+                    for (char c = s[0]; c <= s[s.Length - 1]; c++)
                     {
-                        VarsInfo vi = (VarsInfo)de.Value;
-                        if (vi.Type != "function")
-                        {
-                            if (vi.Name.Substring(0, 1) == s.Substring(0, 1))
-                            {
-                                if (tmps[0] == "REAL" || tmps[0] == "DOUBLE" || tmps[0] == "DOUBLE_PRECISION")
-                                vi.Type = "double";
-                                if (tmps[0] == "INTEGER")
-                                    vi.Type = "int";
-                                if (tmps[0] == "LOGICAL")
-                                    vi.Type = "boolean";
-                                if (tmps[0] == "COMPLEX")
-                                    vi.Type = "complex";
-                            }
-                        }
+                        if (tmps[0] == "REAL" || tmps[0] == "DOUBLE" || tmps[0] == "DOUBLE_PRECISION")
+                            hashOfimplicit[c.ToString()] = "double";
+                        if (tmps[0] == "INTEGER")
+                            hashOfimplicit[c.ToString()] = "int";
+                        if (tmps[0] == "LOGICAL")
+                            hashOfimplicit[c.ToString()] = "boolean";
+                        if (tmps[0] == "COMPLEX")
+                            hashOfimplicit[c.ToString()] = "complex";
                     }
+                }
+            }
+            foreach (DictionaryEntry de in hashOfvars)
+            {
+                VarsInfo vi = (VarsInfo)de.Value;
+                if (vi.Type != "function")
+                {
+                    ImplicitType(vi);
                 }
             }
         }
@@ -780,11 +799,11 @@ namespace F2SHARP
         private string LINE_DO(string inputString,int index)
         {
             // After '=' and ',' become spaces, "DO 10 I=1,N,2" splits into DO,10,I,1,N,2. ss[1] is
-            // the label, ss[2] the index, ss[3] and ss[4] the bounds, and ss[5] the step. Extra
-            // spaces in the source shift these positions.
+            // the label, ss[2] the index, ss[3] and ss[4] the bounds, and ss[5] the step. Empty
+            // tokens left by spaces around '=' are dropped, so "DO 10 I = 1, N" splits the same.
             string tmp = inputString.Replace("=", " ");
             tmp = tmp.Replace(",", " ");
-            string[] ss = tmp.Split(' ');
+            string[] ss = tmp.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
             //变量的声明
             VarsInfo vi = (VarsInfo)hashOfvars[ss[2]];
@@ -838,28 +857,15 @@ namespace F2SHARP
             }
             else
             {
-                vi.Declared = true;
-                // A parameter already has a type in the signature, so the loop reuses it without
-                // "int". Other known variables still get "int" in the header, which shadows any
-                // declaration made elsewhere.
-                if (vi.IsParams)
-                {
-                    string temp = "";
-                    if (step == "1")
-                        temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
-                    else
-                        temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "+=" + step + ") {";
-                    return temp;
-                }
+                // A known variable is declared once elsewhere: a parameter in the signature, a
+                // typed name by its type statement, any other name in the locals region that
+                // LINES_VARS writes. The loop reuses it without "int".
+                string temp = "";
+                if (step == "1")
+                    temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
                 else
-                {
-                    string temp = "";
-                    if (step == "1")
-                        temp = "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
-                    else
-                        temp = "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "+=" + step + ") {";
-                    return temp;
-                }
+                    temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "+=" + step + ") {";
+                return temp;
             }
         }
 
@@ -1022,14 +1028,16 @@ namespace F2SHARP
             }
             v = "switch(" + ss[2] + ") {";
             string tmp = ss[1].Replace("(", "").Replace(")", "");
+            int position = 0;
             foreach (string s in tmp.Split(','))
             {
+                position++;
                 LabelInfo li = (LabelInfo)hashOflabels[int.Parse(s)];
                 if (li != null)
                 {
-                    // Each target line gets a case label prefixed in place. Labels are case
-                    // values, not the 1-based positions FORTRAN uses.
-                    BufferSet(li.Line, "case " + s + ":\r\n   " + BufferGet(li.Line));
+                    // Each target line gets a case label prefixed in place. The case values are
+                    // the 1-based positions in the list, as FORTRAN jumps to the expr-th label.
+                    BufferSet(li.Line, "case " + position + ":\r\n   " + BufferGet(li.Line));
                 }
                 else
                 {
@@ -1072,9 +1080,14 @@ namespace F2SHARP
                     LabelInfo li3 = (LabelInfo)hashOflabels[int.Parse(ss6[1])];
                     if (li3 != null)
                     {
-                        BufferSet(li3.Line, "}");
+                        // The closing brace goes in front of the end line's statement, or
+                        // replaces a CONTINUE there.
+                        if (BufferGet(li3.Line).StartsWith("CONTINUE"))
+                            BufferSet(li3.Line, "}");
+                        else
+                            BufferSet(li3.Line, "}\r\n" + BufferGet(li3.Line));
                         // Every jump to the switch's end label between the switch and that label
-                        // becomes break. The end line itself is replaced by the closing brace.
+                        // becomes break.
                         for (int ii = index; ii < li3.Line; ii++)
                         {
                             BufferSet(ii, BufferGet(ii).Replace("GOTO "+ss6[1],"break;"));
@@ -1151,7 +1164,7 @@ namespace F2SHARP
                     {
                         if (s4.Trim() != "")
                         {
-                            VarsInfo vi5 = (VarsInfo)hashOfvars[s4];
+                            VarsInfo vi5 = (VarsInfo)hashOfvars[s4.Trim()];
                             if (vi5 != null)
                             {
                                 varnames[i4name] = vi5.Name;
@@ -1166,6 +1179,7 @@ namespace F2SHARP
                                     VarsInfo vi = (VarsInfo)hashOfvars[varnames[i5name]];
                                     if (vi != null)
                                     {
+                                        vi.Declared = true;
                                         tmp2 += vi.Type + " " + varnames[i5name] + " = " + s4 + ";\r\n";
                                     }
                                     i5name++;
@@ -1188,9 +1202,8 @@ namespace F2SHARP
         private string Transfer(string inputString,int index)
         {
             // The space before a parenthesis is removed so that "IF (" and "DO WHILE (" match the
-            // "IF(" and "WHILE(" tests below. The computed GOTO test still checks "GOTO (" and so
-            // never matches after this; LINE_GOTO is reached only if no space preceded the
-            // parenthesis.
+            // "IF(" and "WHILE(" tests below. The computed GOTO test checks "GOTO(" and gives
+            // LINE_GOTO its space back.
             inputString = inputString.Replace(" (", "(");
 
             //行SUBROUTINE及其声明转换
@@ -1218,15 +1231,21 @@ namespace F2SHARP
             else if (inputString.StartsWith("IMPLICIT "))
             {
                 FirstValidLine = index + 1;
-                // IMPLICIT lines pass through LINE_DIMENSION, not LINE_IMPLICIT. Names inside the
-                // statement are treated as variables to declare.
-                return LINE_DIMENSION(inputString.Replace("IMPLICIT ", ""), "");
+                // The collecting pass in Execute has applied the statement through LINE_IMPLICIT;
+                // it declares nothing itself.
+                return "";
             }
             //行变量REAL...声明
             else if (inputString.StartsWith("REAL "))
             {
                 FirstValidLine = index + 1;
                 return LINE_DIMENSION(inputString.Replace("REAL ", ""), "double");
+            }
+            //行变量DOUBLE PRECISION...声明
+            else if (inputString.StartsWith("DOUBLE "))
+            {
+                FirstValidLine = index + 1;
+                return LINE_DIMENSION(inputString.Replace("DOUBLE ", ""), "double");
             }
             //行变量INTEGER...声明
             else if (inputString.StartsWith("INTEGER "))
@@ -1237,13 +1256,10 @@ namespace F2SHARP
             else if(inputString.StartsWith("CHARACTER") && inputString.Contains("*"))
             {
                 FirstValidLine = index + 1;
-                // "CHARACTER*n name" has the '*' removed and everything up to the first space
-                // dropped. With "CHARACTER*10 A,B", the text becomes "10 A,B" and then "A,B". If
-                // there is no space, IndexOf returns -1 and Substring throws.
+                // Every length "*n" is removed, before the names ("CHARACTER*10 A,B") or after
+                // each name ("CHARACTER A*8,B*4"); both give "A,B".
                 string tmp = inputString.Replace("CHARACTER", "");
-                tmp = tmp.Replace("*", "").Trim();
-                int kk = tmp.IndexOf(" ");
-                tmp = tmp.Substring(kk);
+                tmp = Regex.Replace(tmp, "\\*[0-9]+", "").Trim();
                 return LINE_DIMENSION(tmp.Trim(), "string");
             }
             //行变量LOGICAL...声明
@@ -1305,9 +1321,9 @@ namespace F2SHARP
                 return LINE_DATA(inputString,index);
             }
             //行GOTO分支（古老的计算GOTO语句）
-            else if (inputString.StartsWith("GOTO ("))
+            else if (inputString.StartsWith("GOTO("))
             {
-                return LINE_GOTO(inputString, index);
+                return LINE_GOTO(inputString.Replace("GOTO(", "GOTO ("), index);
             }
             else if (inputString == "END")
             {
@@ -1385,10 +1401,10 @@ namespace F2SHARP
                         FunctionInfo fi = (FunctionInfo)hashOffunctions[cWords];
                         if (fi != null)
                         {
-                            // The call is rewritten as Math.Xxx using the FORTRAN name, not
-                            // ReplaceName. Afterwards i still indexes the old string, so later
+                            // The call is rewritten with the C# name of the function table
+                            // (ReplaceName). Afterwards i still indexes the old string, so later
                             // positions on the line are off by the length change.
-                            outputString = outputString.Substring(0, i - cWords.Length)+"Math." + cWords.Substring(0,1).ToUpper() + cWords.Substring(1).ToLower() +"(" + outputString.Substring(i+1);
+                            outputString = outputString.Substring(0, i - cWords.Length) + fi.ReplaceName + "(" + outputString.Substring(i+1);
                         }
                         cWords = "";
                         continue;
@@ -1406,8 +1422,8 @@ namespace F2SHARP
                         continue;
                     }
 
-                    // A known name used with '(' that is not an array is reclassified as a
-                    // function, so LINES_VARS will not declare it.
+                    // A known name used with '(' that is not an array is a function. The collecting
+                    // pass in Execute has marked it so, and LINES_VARS did not declare it.
                     if (vi.Array != "yes")
                     {
                         vi.Type = "function";
@@ -1577,11 +1593,9 @@ namespace F2SHARP
                 int j = ci.Buffer.IndexOf("GOTO ");
                 if (j >= 0)
                 {
-                    // This applies only when the text after "GOTO " is digits plus an optional
-                    // ';'. PureNumber turns ';' into a space, so "10;" fails the equality. In
-                    // practice, the match occurs only when no semicolon is present, yet the parse
-                    // below strips one.
-                    if (ci.Buffer.Substring(j + 5) == PureNumber(ci.Buffer.Substring(j + 5)))
+                    // This applies only when the text after "GOTO " is digits plus the ';' that
+                    // LINES_ARRAY added, which is left out of the comparison.
+                    if (ci.Buffer.Substring(j + 5).TrimEnd(';') == PureNumber(ci.Buffer.Substring(j + 5).TrimEnd(';')))
                     {
                         // goto 标号如果是当前循环的起始标号，这设置为continue;
                         int gotoNumber = int.Parse(ci.Buffer.Substring(j + 5).Replace(";",""));
@@ -1594,7 +1608,7 @@ namespace F2SHARP
                             {
                                 if (gotoNumber == CodeBuffer[k].Goto)
                                 {
-                                    ci.Buffer = ci.Buffer.Replace("GOTO " + gotoNumber, " continue; /* GOTO "+gotoNumber +" */");
+                                    ci.Buffer = ci.Buffer.Replace("GOTO " + gotoNumber + ";", " continue; /* GOTO "+gotoNumber +" */");
                                 }
                                 break;
                             }
@@ -1668,7 +1682,8 @@ namespace F2SHARP
         private string Publish_GOTO(string v)
         {
             string outputString = v;
-            if (!v.Contains("GOTO ")) return outputString;
+            // A GOTO that LINES_GOTO_OPTIMIZATION made continue is already in a comment.
+            if (!v.Contains("GOTO ") || v.Contains("continue;")) return outputString;
 
             outputString = outputString.Replace("GOTO ", "/* GOTO ");
             outputString = outputString.Replace(";", " */;");
@@ -1840,12 +1855,11 @@ namespace F2SHARP
                 s3 = "";
             }
             // The count covers comment and continuation lines too, not only statements. The
-            // returned message always says 200 whatever maxlines is, while the Err entry reports
-            // the real limit.
+            // returned message and the Err entry both report the caller's limit.
             if (lines > maxlines)
             {
                 Err.AppendLine("// 错误:您输入了太多行的程序,请不要超过" + maxlines + "行!");
-                return "!您输入了太多行的程序,请不要超过200行!";
+                return "!您输入了太多行的程序,请不要超过" + maxlines + "行!";
             }
             if (Description == "")
             {
@@ -1936,6 +1950,16 @@ namespace F2SHARP
                     VarDimension(s5.Trim().Replace("REAL ", ""), "double");
                     continue;
                 }
+                else if (s5.StartsWith("DOUBLE "))
+                {
+                    VarDimension(s5.Trim().Replace("DOUBLE ", ""), "double");
+                    continue;
+                }
+                else if (s5.StartsWith("IMPLICIT "))
+                {
+                    LINE_IMPLICIT(s5);
+                    continue;
+                }
                 else if (s5.StartsWith("INTEGER "))
                 {
                     VarDimension(s5.Trim().Replace("INTEGER ", ""), "int");
@@ -1954,9 +1978,7 @@ namespace F2SHARP
                 else if (s5.StartsWith("CHARACTER")&&s5.Contains("*"))
                 {
                     string tmp = s5.Trim().Replace("CHARACTER", "");
-                    tmp = tmp.Replace("*", "").Trim();
-                    int kk = tmp.IndexOf(" ");
-                    tmp = tmp.Substring(kk);
+                    tmp = Regex.Replace(tmp, "\\*[0-9]+", "").Trim();
                     VarDimension(tmp.Trim(), "string");
                     continue;
                 }
@@ -1983,6 +2005,15 @@ namespace F2SHARP
 
                         VarsInfo vi = new VarsInfo();
                         vi.Name = sk.Trim();
+                        ImplicitType(vi);
+                        // A name first met with '(' right after it is a function or a called
+                        // subroutine, as arrays are declared before they are used: like WordsCheck,
+                        // mark it so that LINES_VARS does not declare it.
+                        if (Regex.IsMatch(s5, "\\b" + vi.Name + "\\("))
+                        {
+                            vi.Type = "function";
+                            vi.Declared = true;
+                        }
                         // The IsVar check above guarantees the name is new, so Add cannot throw on
                         // a duplicate.
                         hashOfvars.Add(vi.Name, vi);
