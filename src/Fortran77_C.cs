@@ -1766,18 +1766,20 @@ namespace F2SHARP
         private bool UnTreated(string inputString)
         {
             // Statements the translator does not handle are turned into comment lines in Execute,
-            // so later passes leave them alone.
+            // so later passes leave them alone. A keyword may stand alone or be followed by a space
+            // or by '(' (PAUSE, STOP 1, OPEN(10), READ *,X).
+            string s = inputString.Replace("(", " (") + " ";
             if (inputString.Contains("WRITE(")) return true;
-            if (inputString.StartsWith("WRITE(")) return true;
-            if (inputString.StartsWith("READ(")) return true;
+            if (s.StartsWith("WRITE ")) return true;
+            if (s.StartsWith("READ ")) return true;
             if (inputString.StartsWith("PRINT ")) return true;
             if (inputString.StartsWith("FORMAT(")) return true;
-            if (inputString.Trim() == "STOP") return true;
-            if (inputString.StartsWith("CLOSE ")) return true;
-            if (inputString.StartsWith("OPEN ")) return true;
-            if (inputString.StartsWith("REWIND ")) return true;
-            if (inputString.StartsWith("BACKSPACE ")) return true;
-            if (inputString.StartsWith("PAUSE ")) return true;
+            if (s.StartsWith("STOP ")) return true;
+            if (s.StartsWith("CLOSE ")) return true;
+            if (s.StartsWith("OPEN ")) return true;
+            if (s.StartsWith("REWIND ")) return true;
+            if (s.StartsWith("BACKSPACE ")) return true;
+            if (s.StartsWith("PAUSE ")) return true;
             
             return false;
         }

@@ -219,13 +219,16 @@ namespace F2SHARP
                 "     1    2.0",
                 "      WRITE(6, 100) X",
                 "  100 FORMAT(F10.2)",
-                "      READ(5, *) X",
+                "      READ *, X",
                 "      PRINT *, X",
-                "      STOP",
+                "      OPEN(10, FILE='A')",
+                "      PAUSE",
+                "      STOP 1",
                 "      END"));
             Assert.Equal("// FIRST COMMENT", o[0]);
             Assert.Equal(new[] { "// SECOND COMMENT", "X = X + 2.0;", "// 本行未处理 WRITE(6,100) X", "// 本行未处理 FORMAT(F10.2)",
-                "// 本行未处理 READ(5,*) X", "// 本行未处理 PRINT *,X", "// 本行未处理 STOP", "}" }, o.Skip(o.Length - 8));
+                "// 本行未处理 READ *,X", "// 本行未处理 PRINT *,X", "// 本行未处理 OPEN(10,FILE='A')", "// 本行未处理 PAUSE",
+                "// 本行未处理 STOP 1", "}" }, o.Skip(o.Length - 10));
         }
 
         [Fact]
