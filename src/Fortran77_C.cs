@@ -362,7 +362,8 @@ namespace F2SHARP
             name = ss[0];
 
             VarsInfo vi = (VarsInfo)hashOfvars[name];
-            if (vi != null)
+            // A parameter is declared in the signature (LINE_SUBROUTINE), not again here.
+            if (vi != null && !vi.IsParams)
             {
                 if (vi.Array == "yes")
                 {
@@ -787,9 +788,10 @@ namespace F2SHARP
                 }
             }
             // The trailing comma before ')' is removed by the Replace. With no parameters, "F()"
-            // stays as it is.
+            // stays as it is. The internal type names boolean and complex become the C# types
+            // (names are upper case, so only types are lower case).
             tmp2 += ")\r\n{";
-            return tmp + tmp2.Replace(",)", ")");
+            return tmp + tmp2.Replace(",)", ")").Replace("boolean", "bool").Replace("complex", "Complex");
         }
         /// <summary>
         /// 行DO声明转换
@@ -804,6 +806,10 @@ namespace F2SHARP
             string tmp = inputString.Replace("=", " ");
             tmp = tmp.Replace(",", " ");
             string[] ss = tmp.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            // A loop without a label ("DO I = 1, N", closed by END DO) takes label 0, which no
+            // line has, so the positions above still hold.
+            if (PureNumber(ss[1]) != ss[1])
+                ss = ("DO 0 " + tmp.Substring(3)).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
             //变量的声明
             VarsInfo vi = (VarsInfo)hashOfvars[ss[2]];
@@ -812,6 +818,10 @@ namespace F2SHARP
             string step="1";
             if (ss.Length == 6)
                 step = ss[5];
+            // A negative step counts down, so the loop runs while the index is not below the bound.
+            string cmp = "<=";
+            if (step.StartsWith("-"))
+                cmp = ">=";
 
             //设置引用该循环的标号的GOTO
             LabelInfo li = (LabelInfo)hashOflabels[int.Parse(ss[1])];
@@ -842,7 +852,7 @@ namespace F2SHARP
                     }
                 }
             }
-            else
+            else if (ss[1] != "0")
             {
                 Err.AppendLine("// 错误:没有找到第" + index + "行DO循环对应的标号 "+ss[1]+"");
             }
@@ -852,7 +862,7 @@ namespace F2SHARP
                 if (step == "1")
                     temp = "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
                 else
-                    temp = "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "+=" + step + ") {";
+                    temp = "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + cmp + ss[4] + "; " + ss[2] + "+=" + step + ") {";
                 return temp;
             }
             else
@@ -864,7 +874,7 @@ namespace F2SHARP
                 if (step == "1")
                     temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
                 else
-                    temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "+=" + step + ") {";
+                    temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + cmp + ss[4] + "; " + ss[2] + "+=" + step + ") {";
                 return temp;
             }
         }
@@ -886,6 +896,12 @@ namespace F2SHARP
         {
             string tmp = inputString;
             string[] ss = inputString.Split(' ');
+            // A loop without a label (DO WHILE(c) ... END DO) takes label 0, which no line has.
+            if (PureNumber(ss[1]) != ss[1])
+            {
+                tmp = "DO 0 " + tmp.Substring(3);
+                ss = tmp.Split(' ');
+            }
             //设置引用该循环的标号的GOTO
             LabelInfo li = (LabelInfo)hashOflabels[int.Parse(ss[1])];
             if (li != null)
@@ -909,7 +925,7 @@ namespace F2SHARP
                     }
                 }
             }
-            else
+            else if (ss[1] != "0")
             {
                 Err.AppendLine("// 错误:没有找到第" + index + "行DO循环对应的标号 " + ss[1] + "");
             }
@@ -925,6 +941,12 @@ namespace F2SHARP
         {
             string tmp = inputString;
             string[] ss = inputString.Split(' ');
+            // A loop without a label (DO UNTIL(c) ... END DO) takes label 0, which no line has.
+            if (PureNumber(ss[1]) != ss[1])
+            {
+                tmp = "DO 0 " + tmp.Substring(3);
+                ss = tmp.Split(' ');
+            }
             //设置引用该循环的标号的GOTO
             LabelInfo li = (LabelInfo)hashOflabels[int.Parse(ss[1])];
             if (li != null)
@@ -948,7 +970,7 @@ namespace F2SHARP
                     }
                 }
             }
-            else
+            else if (ss[1] != "0")
             {
                 Err.AppendLine("// 错误:没有找到第" + index + "行DO循环对应的标号 " + ss[1] + "");
             }
@@ -1179,8 +1201,12 @@ namespace F2SHARP
                                     VarsInfo vi = (VarsInfo)hashOfvars[varnames[i5name]];
                                     if (vi != null)
                                     {
+                                        // A name that a type statement has declared is assigned.
+                                        if (vi.Declared)
+                                            tmp2 += varnames[i5name] + " = " + s4 + ";\r\n";
+                                        else
+                                            tmp2 += vi.Type + " " + varnames[i5name] + " = " + s4 + ";\r\n";
                                         vi.Declared = true;
-                                        tmp2 += vi.Type + " " + varnames[i5name] + " = " + s4 + ";\r\n";
                                     }
                                     i5name++;
                                 }                              
@@ -1325,7 +1351,8 @@ namespace F2SHARP
             {
                 return LINE_GOTO(inputString.Replace("GOTO(", "GOTO ("), index);
             }
-            else if (inputString == "END")
+            // END DO closes a loop without a label.
+            else if (inputString == "END" || inputString == "END DO")
             {
                 return "}";
             }
@@ -1643,7 +1670,7 @@ namespace F2SHARP
                 if (vi.Type == "double")
                     v2 = v2 + "double " + vi.Name + " = 0.0;\r\n";
                 if (vi.Type == "complex")
-                    v2 = v2 + "Complex " + vi.Name + " = Complex(0.0,0.0);\r\n";
+                    v2 = v2 + "Complex " + vi.Name + " = new Complex(0.0,0.0);\r\n";
                 if (vi.Type == "string")
                     v2 = v2 + "string " + vi.Name + " = String.Empty;\r\n";
                 if (vi.Type == "boolean")
@@ -1828,12 +1855,12 @@ namespace F2SHARP
                     if (Description == "")
                     {
                         // The first non-comment line supplies the text checked below for
-                        // SUBROUTINE or FUNCTION. Substring(6) assumes the line is at least 6
-                        // characters wide, which holds for fixed-form source.
-                        Description = s4.Substring(6).Trim();
+                        // SUBROUTINE or FUNCTION. A line narrower than 6 characters (not fixed
+                        // form) is padded, so it gives no text here.
+                        Description = s4.PadRight(6).Substring(6).Trim();
                     }
                     //是延续行吗？
-                    if (s4.Substring(5, 1) != " " && s4.Substring(5, 1) != "0")
+                    if (s4.PadRight(6).Substring(5, 1) != " " && s4.PadRight(6).Substring(5, 1) != "0")
                     {
                         s3 += s4.Substring(6);
                     }

@@ -56,25 +56,25 @@ namespace F2SHARP
         public void TypeStatements()
         {
             string[] o = Lines(Run(
-                "      SUBROUTINE DECL(X, N)",
+                "      SUBROUTINE DECL(X, N, P)",
                 "      DOUBLE PRECISION X(N), TOL",
-                "      INTEGER K",
+                "      INTEGER K, M",
                 "      REAL A(10)",
                 "      DIMENSION B(3, 4)",
-                "      LOGICAL OK",
+                "      LOGICAL OK, P",
                 "      COMPLEX Z",
                 "      CHARACTER NAME*8, CODE*4",
                 "      CHARACTER*10 TITLE",
                 "      DATA M, R /5, 2.5/",
                 "      X(1) = TOL + A(K) + B(1, 2)",
                 "      END"));
-            Assert.Contains("public void DECL(double[] X,int N)", o);
+            Assert.Contains("public void DECL(double[] X,int N,bool P)", o);
             foreach (string d in new[] { "double TOL = 0.0;", "int K = 0;", "double[] A = new double[11];",
                 "double[,] B = new double[4,5];", "bool OK = false;", "Complex Z = new Complex(0.0,0.0);",
                 "String NAME = String.Empty;", "String CODE = String.Empty;", "String TITLE = String.Empty;",
-                "int M = 5;", "double R = 2.5;", "X[1] = TOL + A[K] + B[1,2];" })
+                "int M = 0;", "M = 5;", "double R = 2.5;", "X[1] = TOL + A[K] + B[1,2];" })
                 Assert.Equal(1, Count(o, d));
-            Assert.DoesNotContain(o, l => l.Contains("DOUBLE") || l.Contains("R = 0.0"));
+            Assert.DoesNotContain(o, l => l.Contains("DOUBLE") || l.Contains("R = 0.0") || l.StartsWith("double[] X") || l.Contains("P = "));
         }
 
         [Fact]
@@ -117,10 +117,17 @@ namespace F2SHARP
                 "   20 X(J) = 0.0",
                 "      DO 30 J = 1, N",
                 "   30 X(J) = 1.0",
+                "      DO 40 K = N, 1, -1",
+                "   40 X(K) = 2.0",
+                "      DO J = 1, N",
+                "         X(J) = 3.0",
+                "      END DO",
                 "      END"));
             Assert.Contains("for(I=1; I<=N; I+=2) {", o);
             Assert.Contains("if(X[I]  <  0.0)  continue; /* GOTO 10 */", o);
-            Assert.Equal(2, Count(o, "for(J=1; J<=N; J++) {"));
+            Assert.Equal(3, Count(o, "for(J=1; J<=N; J++) {"));
+            Assert.Contains("for(K=N; K>=1; K+=-1) {", o);
+            Assert.Equal(new[] { "X[J] = 3.0;", "}", "}" }, o.Skip(o.Length - 3));
             Assert.Equal(1, Count(o, "int J = 0;"));
             Assert.Equal(1, Count(o, "int I = 0;"));
         }
@@ -136,9 +143,12 @@ namespace F2SHARP
                 "      DO 20 UNTIL (M .GE. 20)",
                 "   20 CONTINUE",
                 "   30 M = 0",
+                "      DO WHILE (M .LT. 5)",
+                "         M = M + 2",
+                "      END DO",
                 "      END"));
             Assert.Equal(new[] { "while(M  <  10) {", "if(M  ==  5) /* GOTO 30 */;", "M = M + 1;", "}",
-                "while(!(M  >=  20)) {", "}", "M = 0;" }, o.Skip(o.Length - 8).Take(7));
+                "while(!(M  >=  20)) {", "}", "M = 0;", "while(M  <  5) {", "M = M + 2;", "}", "}" }, o.Skip(o.Length - 11));
         }
 
         [Fact]
@@ -245,6 +255,9 @@ namespace F2SHARP
             f = new Fortran77_C();
             Assert.Equal("!输入的程序必须是SUBROUTINE或FUNCTION开始!", f.Execute(200, "      PROGRAM MAIN\n      END"));
             Assert.Contains("// 错误:输入的程序必须是SUBROUTINE或FUNCTION开始!", f.Err.ToString());
+
+            // Free-form lines, some narrower than the six label columns.
+            Assert.Equal("!输入的程序必须是SUBROUTINE或FUNCTION开始!", new Fortran77_C().Execute(200, "SUBROUTINE S(X)\nX = 1\nEND"));
         }
 
         [Fact]
