@@ -1908,11 +1908,11 @@ namespace F2SHARP
                     continue;
                 CodeInfo ci = new CodeInfo();
                 ci.Index = CodeLines;
-                // Type 8 marks comment lines. No shown code reads Type except LINES_SPLIT, which
+                // Comment lines are marked CodeStyle.Comment. Only LINES_SPLIT reads Type, and it
                 // copies it.
                 if (s4.StartsWith("//") || s4.Trim().Length < 1)
                 {
-                    ci.Type = 8;
+                    ci.Type = CodeStyle.Comment;
                     ci.Buffer = s4.Trim();
                 }
                 else

@@ -8,7 +8,7 @@ namespace F2SHARP
         public int Label = 0;
         public int Goto = 0;
         public string Buffer = "";
-        public int Type = 0;
+        public CodeStyle Type = CodeStyle.Undefined;
     }
     public class VarsInfo
     {
