@@ -49,7 +49,7 @@ namespace F2SHARP
             InitVars();         //初始化变量
 
             hashOfloops = new Hashtable();   //初始化DO循环
-            hashOflabels = new Hashtable(); ;   //初始化标号
+            hashOflabels = new Hashtable();   //初始化标号
             hashOfimplicit = new Hashtable();   //初始化IMPLICIT首字母
 
             // The buffer is fixed at 10000 lines. LINES_SPLIT uses its own buffer of 2000, which
@@ -690,8 +690,7 @@ namespace F2SHARP
             Regex r = new Regex(
                 "[^0-9A-Z@]",
                 RegexOptions.IgnoreCase);
-            string outStr = r.Replace(inputString, " ");
-            return outStr;
+            return r.Replace(inputString, " ");
         }
 
         /// <summary>
@@ -704,8 +703,7 @@ namespace F2SHARP
             Regex r = new Regex(
                 "[^0-9@]",
                 RegexOptions.IgnoreCase);
-            string outStr = r.Replace(inputString, " ");
-            return outStr;
+            return r.Replace(inputString, " ");
         }
 
         /// <summary>
@@ -858,24 +856,20 @@ namespace F2SHARP
             }
             if (vi == null)
             {
-                string temp = "";
                 if (step == "1")
-                    temp = "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
+                    return "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
                 else
-                    temp = "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + cmp + ss[4] + "; " + ss[2] + "+=" + step + ") {";
-                return temp;
+                    return "for(int " + ss[2] + "=" + ss[3] + "; " + ss[2] + cmp + ss[4] + "; " + ss[2] + "+=" + step + ") {";
             }
             else
             {
                 // A known variable is declared once elsewhere: a parameter in the signature, a
                 // typed name by its type statement, any other name in the locals region that
                 // LINES_VARS writes. The loop reuses it without "int".
-                string temp = "";
                 if (step == "1")
-                    temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
+                    return "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + "<=" + ss[4] + "; " + ss[2] + "++) {";
                 else
-                    temp = "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + cmp + ss[4] + "; " + ss[2] + "+=" + step + ") {";
-                return temp;
+                    return "for(" + ss[2] + "=" + ss[3] + "; " + ss[2] + cmp + ss[4] + "; " + ss[2] + "+=" + step + ") {";
             }
         }
 
@@ -1005,8 +999,7 @@ namespace F2SHARP
         {
             // Replaces every occurrence, so any "ELSE" inside the condition text would also be
             // rewritten.
-            String tmp = inputString.Replace("ELSE","}\r\nelse {");
-            return tmp;
+            return inputString.Replace("ELSE","}\r\nelse {");
         }
 
         /// <summary>
@@ -1028,8 +1021,7 @@ namespace F2SHARP
         /// <returns></returns>
         string LINE_IF_END_IF(string inputString,int index)
         {
-            string tmp = inputString.Replace("ENDIF", "}");
-            return tmp;
+            return inputString.Replace("ENDIF", "}");
         }
 
         /// <summary>
@@ -1460,26 +1452,25 @@ namespace F2SHARP
                     }
 
                     //变化括号，下标的右括号 
-                    int ii = i;
                     // The subscript's '(' becomes '[' and the matching ')' becomes ']', skipping
-                    // nested pairs counted in zoe. For "A(I(2))", this gives "A[I(2)]". The inner
+                    // nested pairs counted in depth. For "A(I(2))", this gives "A[I(2)]". The inner
                     // I(2) is then examined as the scan continues.
-                    outputString = outputString.Substring(0, ii) + "[" + outputString.Substring(ii+1);
-                    int zoe = 0;
-                    for (int jj = ii+1; jj < outputString.Length; jj++)
+                    outputString = outputString.Substring(0, i) + "[" + outputString.Substring(i+1);
+                    int depth = 0;
+                    for (int jj = i+1; jj < outputString.Length; jj++)
                     {
                         if (outputString.Substring(jj, 1) == ")") 
                         {
-                            if (zoe == 0)
+                            if (depth == 0)
                             {
                                 outputString = outputString.Substring(0, jj) + "]" + outputString.Substring(jj + 1);
                                 break;
                             }
-                            zoe--;
+                            depth--;
                         }
                         if (outputString.Substring(jj, 1) == "(")
                         {
-                            zoe++;
+                            depth++;
                         }
                     }
                     
@@ -1504,7 +1495,6 @@ namespace F2SHARP
             {
                 CodeInfo cii = CodeBuffer[i];
                 string[] ss = cii.Buffer.Split(new char[2] { '\r', '\n' });
-                int j = 0;
                 foreach (string s in ss)
                 {
                     if (s.Trim() == "") continue;
@@ -1519,7 +1509,6 @@ namespace F2SHARP
                     ci.Goto = cii.Goto;
                     ci2[k] = ci;
                     k++;
-                    j++;
                 }
             }
             CodeLines = 0;
@@ -1563,17 +1552,12 @@ namespace F2SHARP
 
         private void LINES_PUBLISH()
         {
-            string v5 = "";
             for (int i = 0; i < CodeLines; i++)
             {
                 string v = BufferGet(i);
 
                 if (v == "") continue;
-                if (v.EndsWith("{"))
-                {
-                    v5 += "";
-                    continue;
-                }
+                if (v.EndsWith("{")) continue;
                 // The final closing brace is dropped here when it is the last line. ToString still
                 // emits earlier braces.
                 if (v == "}" && i >= CodeLines-1) continue;
@@ -1601,7 +1585,7 @@ namespace F2SHARP
                         if (v.Contains("READ("))
                             v += " // 本行可能需要修改";
                     }
-                    BufferSet(i, v5+v);
+                    BufferSet(i, v);
                 }
             }
         }
