@@ -1162,12 +1162,12 @@ namespace F2SHARP
 
             // At most 100 names per DATA statement fit, and more will overflow the array.
             string[] varnames = new string[100];
-            for (int ii = 0; ii < 100; ii++)
+            for (int ii = 0; ii < varnames.Length; ii++)
             {
                 varnames[ii] ="";
             }
-            int i4name = 0;
-            int i5name = 0;
+            int nameCount = 0;
+            int nameIndex = 0;
 
 
             foreach (string s3 in ss)
@@ -1181,26 +1181,26 @@ namespace F2SHARP
                             VarsInfo vi5 = (VarsInfo)hashOfvars[s4.Trim()];
                             if (vi5 != null)
                             {
-                                varnames[i4name] = vi5.Name;
-                                i4name++;
+                                varnames[nameCount] = vi5.Name;
+                                nameCount++;
                             }
                             else
                             {
                                 // Values are assigned to names in order. Extra values with no
                                 // pending name are ignored.
-                                if (varnames[i5name].Trim() != "")
+                                if (varnames[nameIndex].Trim() != "")
                                 {
-                                    VarsInfo vi = (VarsInfo)hashOfvars[varnames[i5name]];
+                                    VarsInfo vi = (VarsInfo)hashOfvars[varnames[nameIndex]];
                                     if (vi != null)
                                     {
                                         // A name that a type statement has declared is assigned.
                                         if (vi.Declared)
-                                            tmp2 += varnames[i5name] + " = " + s4 + ";\r\n";
+                                            tmp2 += varnames[nameIndex] + " = " + s4 + ";\r\n";
                                         else
-                                            tmp2 += vi.Type + " " + varnames[i5name] + " = " + s4 + ";\r\n";
+                                            tmp2 += vi.Type + " " + varnames[nameIndex] + " = " + s4 + ";\r\n";
                                         vi.Declared = true;
                                     }
-                                    i5name++;
+                                    nameIndex++;
                                 }                              
                             }
                         }
