@@ -399,9 +399,8 @@ namespace F2SHARP
                     // gives "N+1". Lower bounds are ignored.
                     for (int i = 0; i < vi.ArrayLength; i++)
                     {
-                        // A single-digit bound counts as numeric and is folded to a value.
-                        // Multi-digit bounds fail this equality check and are emitted as text with
-                        // "+1".
+                        // A numeric bound is folded to a value. A symbolic bound fails this
+                        // equality check and is emitted as text with "+1".
                         if(PureNumber(vi.ArrayNumbers[i,1]) == vi.ArrayNumbers[i,1])
                         {
                             v += (int.Parse(vi.ArrayNumbers[i,1])+1).ToString() + ",";
@@ -661,9 +660,8 @@ namespace F2SHARP
         private string FormatLogical(string inputString)
         {
             string tp = inputString;
-            // .LE. and .GE. are distinct strings from .LT./.GT., so the order here does not cause
-            // overlaps. .NEQV. is replaced before .NOT. and .EQV. before .EQ.? No: .EQ. is
-            // replaced first, but ".EQV." does not contain ".EQ.", so order does not matter here.
+            // No operator contains another (".EQV." holds no ".EQ.", ".NEQV." no ".NE."), so the
+            // order of the replacements does not matter.
             tp = tp.Replace(".LT.", " < ");
             tp = tp.Replace(".LE.", " <= ");
             tp = tp.Replace(".EQ.", " == ");
@@ -1644,8 +1642,7 @@ namespace F2SHARP
                 VarsInfo vi = (VarsInfo)de.Value;
                 if (vi.Declared) continue;
                 if (vi.Name == "*") continue;
-                // A number passes this check only as a single digit. Multi-digit names pass
-                // through, because PureNumber keeps just one character per match.
+                // A name of digits only is a number, not a variable.
                 if (PureNumber(vi.Name) == vi.Name) continue;
                 if (vi.Name == "true" || vi.Name == "false") continue;
 

@@ -27,8 +27,8 @@ namespace F2SHARP
         public string Array = "no";
         public int ArrayLength = 0;
         /// <summary>
-        /// Fixed at 10 rows of two strings, so at most 10 dimensions can be recorded without
-        /// reallocating.
+        /// Fixed at 10 rows of two strings (lower and upper bound), so at most 10 dimensions can
+        /// be recorded.
         /// </summary>
         public string[,] ArrayNumbers = new string[10, 2];
         public bool IsParams = false;

@@ -5,7 +5,7 @@ using Xunit;
 namespace F2SHARP
 {
     /// <summary>
-    /// One test for each job of the translator, through Execute as a caller uses it.
+    /// One test for each construct the translator handles, through Execute as a caller uses it.
     /// </summary>
     public class Fortran77_CTests
     {
